@@ -69,9 +69,11 @@ namespace ZaldeLix.Pages
 
 
                 txtStatus.Text = "Browsing Images to Convert...";
-                // Lists and counters are reset so a new selection starts again at index 0.
+                // Lists, rows and counters are reset so a new selection starts again at index 0.
                 lstSource.Clear();
                 lstDesti.Clear();
+                ImagesList.Children.Clear();
+                ProgressBarList.Children.Clear();
                 process = 0;
                 count = 0;
                 Microsoft.Win32.OpenFileDialog dlg = new Microsoft.Win32.OpenFileDialog();
@@ -119,13 +121,15 @@ namespace ZaldeLix.Pages
 
         private void btnProcessImages_Click(object sender, RoutedEventArgs e)
         {
+            if (worker.IsBusy)
+            {
+                return;
+            }
             success = false;
             ImagesProgressBar.Visibility = Visibility.Visible;
             txtProgressStatus.Visibility = Visibility.Visible;
             ProgressBarList.Visibility = Visibility.Visible;
             txtStatus.Text = "Processing Images";
-            // RunWorkerAsync throws InvalidOperationException if the worker is still busy with an
-            // earlier run.
             worker.RunWorkerAsync();
         }
         #endregion
@@ -141,10 +145,11 @@ namespace ZaldeLix.Pages
                     PdfDocument document = new PdfDocument();
                     document.Pages.Add(new PdfPage());
                     // Each picture gets its own one-page document, drawn from the top-left corner
-                    // at the image's own size.
+                    // at the image's own size, scaled down to fit the page when it is larger.
                     XGraphics gfx = XGraphics.FromPdfPage(document.Pages[0]);
                     XImage img = XImage.FromFile(item);
-                    gfx.DrawImage(img, 0, 0);
+                    double scale = Math.Min(1, Math.Min(gfx.PageSize.Width / img.PointWidth, gfx.PageSize.Height / img.PointHeight));
+                    gfx.DrawImage(img, 0, 0, img.PointWidth * scale, img.PointHeight * scale);
                     document.Save(@Global.outputPath + "\\" + lstDesti[process]);
                     document.Close();
                     success = true;
@@ -167,12 +172,16 @@ namespace ZaldeLix.Pages
         void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // success is set only after a file has been saved, so an empty selection ends without
-            // a dialog.
-            if (success)
+            // a dialog; a failed file ends the run with its error in the status bar.
+            ImagesProgressBar.Visibility = Visibility.Hidden;
+            if (e.Error != null)
+            {
+                txtStatus.Text = e.Error.Message;
+            }
+            else if (success)
             {
 
                 txtStatus.Text = "Images Converted to PDF";
-                ImagesProgressBar.Visibility = Visibility.Hidden;
                 new ModernDialog
                 {
                     Title = "Message",

@@ -100,15 +100,15 @@ namespace ZaldeLix.Pages
                     // Only files directly in the folder are read; subfolders are not searched.
                     foreach (FileInfo file in dir.GetFiles())
                     {
-                        // The comparison is exact and case-sensitive, so "photo.JPG" or "scan.tif"
-                        // are skipped.
+                        // The comparison ignores case, so "photo.JPG" is read, but "scan.tif" is
+                        // skipped.
                         if (
-                            file.Extension == ".jpeg" ||
-                            file.Extension == ".png" ||
-                            file.Extension == ".jpg" ||
-                            file.Extension == ".gif" ||
-                            file.Extension == ".bmp" ||
-                            file.Extension == ".tiff")
+                            file.Extension.ToLowerInvariant() == ".jpeg" ||
+                            file.Extension.ToLowerInvariant() == ".png" ||
+                            file.Extension.ToLowerInvariant() == ".jpg" ||
+                            file.Extension.ToLowerInvariant() == ".gif" ||
+                            file.Extension.ToLowerInvariant() == ".bmp" ||
+                            file.Extension.ToLowerInvariant() == ".tiff")
                         {
                             lstFileNames.Add(file.Name);
                             var fileName = new TextBlock();
@@ -127,11 +127,16 @@ namespace ZaldeLix.Pages
 
         private void btnProcessFolder_Click(object sender, RoutedEventArgs e)
         {
+            if (worker.IsBusy)
+            {
+                return;
+            }
             txtStatus.Text = "Processing Folder";
 
             success = false;
             FolderProgressBar.Visibility = Visibility.Visible;
             FolderProgressBar.Minimum = 0;
+            FolderProgressBar.Value = 0;
             // Maximum equals the file count, and DoWork adds 1 per saved file. With 4 files, each
             // step fills 25% of the bar.
             FolderProgressBar.Maximum = lstFileNames.Count();
@@ -152,7 +157,9 @@ namespace ZaldeLix.Pages
                     // DoWork runs off the UI thread, so controls are only touched through the
                     // Dispatcher.
                     Dispatcher.Invoke(new Action(() => { txtStatus.Text = "Processing" + item.ToString(); }));
-                    gfx.DrawImage(img, 0, 0);
+                    // A picture larger than the page is scaled down to fit it, keeping its proportions.
+                    double scale = Math.Min(1, Math.Min(gfx.PageSize.Width / img.PointWidth, gfx.PageSize.Height / img.PointHeight));
+                    gfx.DrawImage(img, 0, 0, img.PointWidth * scale, img.PointHeight * scale);
                     // To check if folder exist or not...
                     if (!Directory.Exists(Global.outputPath + "\\" + rootFolder))
                     {
@@ -192,8 +199,13 @@ namespace ZaldeLix.Pages
         void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
 
-            // This is reached only after at least one file has been saved.
-            if (success)
+            // A failed file ends the run with its error in the status bar; the dialog is reached
+            // only after at least one file has been saved.
+            if (e.Error != null)
+            {
+                txtStatus.Text = e.Error.Message;
+            }
+            else if (success)
             {
                 txtStatus.Text = "Folder Files Converted to PDF";
                 new ModernDialog

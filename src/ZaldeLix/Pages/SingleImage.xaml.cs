@@ -63,6 +63,10 @@ namespace ZaldeLix.Pages
 
         private void btnProcessImage_Click(object sender, RoutedEventArgs e)
         {
+            if (worker.IsBusy)
+            {
+                return;
+            }
             txtStatus.Text = "Processing Image";
             success = false;
             // The paths are passed as the argument, so the worker uses the values from the moment
@@ -83,7 +87,9 @@ namespace ZaldeLix.Pages
                 document.Pages.Add(new PdfPage());
                 XGraphics gfx = XGraphics.FromPdfPage(document.Pages[0]);
                 XImage img = XImage.FromFile(src);
-                gfx.DrawImage(img, 0, 0);
+                // A picture larger than the page is scaled down to fit it, keeping its proportions.
+                double scale = Math.Min(1, Math.Min(gfx.PageSize.Width / img.PointWidth, gfx.PageSize.Height / img.PointHeight));
+                gfx.DrawImage(img, 0, 0, img.PointWidth * scale, img.PointHeight * scale);
                 document.Save(@Global.outputPath + "\\" + dest); ;
                 document.Close();
                 success = true;
@@ -91,10 +97,15 @@ namespace ZaldeLix.Pages
         }
         void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // The progress bar is hidden and the message shown only when the file was written.
-            if (success)
+            // The progress bar is hidden in every case; the message is shown only when the file was
+            // written, and the error is shown in the status bar when the conversion failed.
+            ImageProgressBar.Visibility = Visibility.Hidden;
+            if (e.Error != null)
             {
-                ImageProgressBar.Visibility = Visibility.Hidden;
+                txtStatus.Text = e.Error.Message;
+            }
+            else if (success)
+            {
                 txtStatus.Text = "Image Converted to PDF";
                 new ModernDialog
                 {
@@ -104,6 +115,10 @@ namespace ZaldeLix.Pages
                     MaxHeight = 200,
                     Height = 200
                 }.ShowDialog();
+            }
+            else
+            {
+                txtStatus.Text = "Select Image to Convert to PDF";
             }
         }
     }
