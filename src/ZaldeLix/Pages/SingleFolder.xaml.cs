@@ -102,13 +102,14 @@ namespace ZaldeLix.Pages
                     {
                         // The comparison ignores case, so "photo.JPG" is read, but "scan.tif" is
                         // skipped.
+                        string extension = file.Extension.ToLowerInvariant();
                         if (
-                            file.Extension.ToLowerInvariant() == ".jpeg" ||
-                            file.Extension.ToLowerInvariant() == ".png" ||
-                            file.Extension.ToLowerInvariant() == ".jpg" ||
-                            file.Extension.ToLowerInvariant() == ".gif" ||
-                            file.Extension.ToLowerInvariant() == ".bmp" ||
-                            file.Extension.ToLowerInvariant() == ".tiff")
+                            extension == ".jpeg" ||
+                            extension == ".png" ||
+                            extension == ".jpg" ||
+                            extension == ".gif" ||
+                            extension == ".bmp" ||
+                            extension == ".tiff")
                         {
                             lstFileNames.Add(file.Name);
                             var fileName = new TextBlock();
