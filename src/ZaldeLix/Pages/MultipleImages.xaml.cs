@@ -88,7 +88,7 @@ namespace ZaldeLix.Pages
                     foreach (var item in dlg.FileNames)
                     {
                         var imageName = new TextBlock();
-                        imageName.Text = item.ToString();
+                        imageName.Text = item;
                         imageName.Margin = new Thickness(1);
                         imageName.FontSize = 12;
                         ImagesList.Children.Add(imageName);
@@ -106,8 +106,8 @@ namespace ZaldeLix.Pages
                         pb.Minimum = 0;
                         ProgressBarList.Children.Add(pb);
                         count++;
-                        srcFile = item.ToString();
-                        lstSource.Add(item.ToString());
+                        srcFile = item;
+                        lstSource.Add(item);
                         // Only the base name is kept, so C:\pics\cat.jpg becomes cat.pdf in the
                         // output folder. Two files with the same base name map to the same output
                         // path.
@@ -150,7 +150,7 @@ namespace ZaldeLix.Pages
                     XImage img = XImage.FromFile(item);
                     double scale = Math.Min(1, Math.Min(gfx.PageSize.Width / img.PointWidth, gfx.PageSize.Height / img.PointHeight));
                     gfx.DrawImage(img, 0, 0, img.PointWidth * scale, img.PointHeight * scale);
-                    document.Save(@Global.outputPath + "\\" + lstDesti[process]);
+                    document.Save(Global.outputPath + "\\" + lstDesti[process]);
                     document.Close();
                     success = true;
                     Dispatcher.Invoke(new Action(() =>   // this code is required to be run in UI thread.

@@ -157,7 +157,7 @@ namespace ZaldeLix.Pages
                     XImage img = XImage.FromFile(folderName + "\\" + item);
                     // DoWork runs off the UI thread, so controls are only touched through the
                     // Dispatcher.
-                    Dispatcher.Invoke(new Action(() => { txtStatus.Text = "Processing" + item.ToString(); }));
+                    Dispatcher.Invoke(new Action(() => { txtStatus.Text = "Processing" + item; }));
                     // A picture larger than the page is scaled down to fit it, keeping its proportions.
                     double scale = Math.Min(1, Math.Min(gfx.PageSize.Width / img.PointWidth, gfx.PageSize.Height / img.PointHeight));
                     gfx.DrawImage(img, 0, 0, img.PointWidth * scale, img.PointHeight * scale);
@@ -169,7 +169,7 @@ namespace ZaldeLix.Pages
 
 
                     // For example: <output>\Trip\holiday.pdf.
-                    document.Save(@Global.outputPath + "\\" + rootFolder + "\\" + lstDestiFileNames[process]);
+                    document.Save(Global.outputPath + "\\" + rootFolder + "\\" + lstDestiFileNames[process]);
                     document.Close();
 
                     success = true;

@@ -90,7 +90,7 @@ namespace ZaldeLix.Pages
                 // A picture larger than the page is scaled down to fit it, keeping its proportions.
                 double scale = Math.Min(1, Math.Min(gfx.PageSize.Width / img.PointWidth, gfx.PageSize.Height / img.PointHeight));
                 gfx.DrawImage(img, 0, 0, img.PointWidth * scale, img.PointHeight * scale);
-                document.Save(@Global.outputPath + "\\" + dest); ;
+                document.Save(Global.outputPath + "\\" + dest);
                 document.Close();
                 success = true;
             }
