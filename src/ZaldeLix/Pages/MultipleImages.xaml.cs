@@ -153,7 +153,7 @@ namespace ZaldeLix.Pages
                     document.Save(Global.outputPath + "\\" + lstDesti[process]);
                     document.Close();
                     success = true;
-                    Dispatcher.Invoke(new Action(() =>   // this code is required to be run in UI thread.
+                    Dispatcher.Invoke(() =>   // this code is required to be run in UI thread.
                     {
                         foreach (ProgressBar element in ProgressBarList.Children)
                         {
@@ -164,7 +164,7 @@ namespace ZaldeLix.Pages
                                 element.Value = 100;
                             }
                         }
-                    }));
+                    });
                     process++;
                 }
             }

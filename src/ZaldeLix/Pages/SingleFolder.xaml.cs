@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -140,7 +139,7 @@ namespace ZaldeLix.Pages
             FolderProgressBar.Value = 0;
             // Maximum equals the file count, and DoWork adds 1 per saved file. With 4 files, each
             // step fills 25% of the bar.
-            FolderProgressBar.Maximum = lstFileNames.Count();
+            FolderProgressBar.Maximum = lstFileNames.Count;
             worker.RunWorkerAsync();
         }
         void worker_DoWork(object sender, DoWorkEventArgs e)
@@ -157,7 +156,7 @@ namespace ZaldeLix.Pages
                     XImage img = XImage.FromFile(folderName + "\\" + item);
                     // DoWork runs off the UI thread, so controls are only touched through the
                     // Dispatcher.
-                    Dispatcher.Invoke(new Action(() => { txtStatus.Text = "Processing" + item; }));
+                    Dispatcher.Invoke(() => { txtStatus.Text = "Processing" + item; });
                     // A picture larger than the page is scaled down to fit it, keeping its proportions.
                     double scale = Math.Min(1, Math.Min(gfx.PageSize.Width / img.PointWidth, gfx.PageSize.Height / img.PointHeight));
                     gfx.DrawImage(img, 0, 0, img.PointWidth * scale, img.PointHeight * scale);
@@ -173,15 +172,15 @@ namespace ZaldeLix.Pages
                     document.Close();
 
                     success = true;
-                    Dispatcher.Invoke((Action)(() => { FolderProgressBar.Value = FolderProgressBar.Value + 1; }));
+                    Dispatcher.Invoke(() => { FolderProgressBar.Value = FolderProgressBar.Value + 1; });
                     process++;
                 }
             }
             // With no matching files the loop does nothing and success stays false, so the
             // completed handler shows nothing. This dialog is the only feedback.
-            if (lstFileNames.Count() == 0)
+            if (lstFileNames.Count == 0)
             {
-                Dispatcher.Invoke((Action)(() =>
+                Dispatcher.Invoke(() =>
                 {
                     FolderProgressBar.Visibility = Visibility.Hidden;
                     new ModernDialog
@@ -193,7 +192,7 @@ namespace ZaldeLix.Pages
                         Height = 200
                     }.ShowDialog();
                     txtStatus.Text = "Select Folder to Convert files to PDF";
-                }));
+                });
 
             }
         }
