@@ -22,8 +22,7 @@ namespace ZaldeLix.Pages
             txtStatus.Text = "Browsing Folder";
             System.Windows.Forms.FolderBrowserDialog fdb = new System.Windows.Forms.FolderBrowserDialog();
             var result = fdb.ShowDialog();
-            // The DialogResult name text is "OK" only when the user confirmed a folder.
-            if (result.ToString() == "OK")
+            if (result == System.Windows.Forms.DialogResult.OK)
             {
                 txtOutputPath.Text = fdb.SelectedPath;
                 txtStatus.Text = "Output Path=" + fdb.SelectedPath;

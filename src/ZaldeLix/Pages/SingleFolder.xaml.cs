@@ -82,7 +82,7 @@ namespace ZaldeLix.Pages
 
                 System.Windows.Forms.FolderBrowserDialog fdb = new System.Windows.Forms.FolderBrowserDialog();
                 var result = fdb.ShowDialog();
-                if (result.ToString() == "OK")
+                if (result == System.Windows.Forms.DialogResult.OK)
                 {
                     ImageBoxFolder.Visibility = Visibility.Hidden;
                     folderName = fdb.SelectedPath;
